@@ -73,7 +73,7 @@ namespace GradBackend.Business
         /// <returns>The list of challenges that applies for this graduate.</returns>
         public List<ChallengeViewModel> GetChallenges(Graduate graduate, List<BadgeViewModel> badges)
         {
-            var challenges = _db.Challenges.Where(x => x.ChallengeType == graduate.ThinkerType);
+            var challenges = _db.Challenges.Where(x => x.ChallengeType == graduate.ThinkerType).ToList();
             var viewModel = new List<ChallengeViewModel>();
 
             var challengeResults = graduate.ChallengeResults.ToList();
@@ -191,6 +191,29 @@ namespace GradBackend.Business
         public int GetPoints(GraduateViewModel graduate)
         {
             return graduate.Badges.Where(x => x.Points > 0).Sum(badge => badge.Points) + graduate.Challenges.Where(x => x.ReceivedPoints > 0).Sum(challenge => challenge.ReceivedPoints);
+        }
+
+        /// <summary>
+        /// Gets all of the graduates, the one with most points first.
+        /// </summary>
+        /// <returns>A list of <see cref="TopGraduateViewModel"/>, the ones with most points flagged as winners.</returns>
+        public List<TopGraduateViewModel> GetRanking()
+        {
+            var ranking = _db.Graduates.ToList().Select(graduate =>
+            {
+                var badges = GetBadges(graduate);
+
+                return new TopGraduateViewModel
+                {
+                    Firstname = graduate.Firstname,
+                    Surname = graduate.Surname,
+                    TotalPoints = GetPoints(new GraduateViewModel { Badges = badges, Challenges = GetChallenges(graduate, badges) })
+                };
+            }).OrderByDescending(x => x.TotalPoints).ToList();
+
+            ranking.ForEach(x => x.Winner = x.TotalPoints == ranking[0].TotalPoints);
+
+            return ranking;
         }
 
         /// <summary>
