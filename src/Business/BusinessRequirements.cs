@@ -263,7 +263,7 @@ namespace GradBackend.Business
         /// Gets a challenge and all of the needed information for a <see cref="Graduate"/>.
         /// </summary>
         /// <param name="graduate">The graduate that will start the challenge.</param>
-        /// <returns>A <see cref="ChallengeResult"/></returns>
+        /// <returns>A <see cref="ChallengeResult"/>, or null when no challenge is left.</returns>
         [Obsolete("This method is obsolete use GetChallenge(Graduate graduate,int challengeId) instead")]
         public ChallengeResult GetChallengeOld(Graduate graduate)
         {
@@ -280,6 +280,12 @@ namespace GradBackend.Business
             }
 
             var challenge = challenges.Where(g => !challengeResults.Select(c => c.ChallengeId).Contains(g.ChallengeId)).FirstOrDefault();
+
+            if (challenge == null)
+            {
+                //This graduate has done every challenge of their type
+                return null;
+            }
 
             var viewModel = new ChallengeResult
             {
@@ -493,7 +499,7 @@ namespace GradBackend.Business
         {
             //Get the number of days, and give one day if it is less than a day
             var days = (DateTime.Now - result.ChallengeStarted).Days == 0 ? 1 : (DateTime.Now - result.ChallengeStarted).Days;
-            var hours = (DateTime.Now - result.ChallengeStarted).Hours == 0 ? 1 : (DateTime.Now - result.ChallengeStarted).Hours;
+            var hours = (int)(DateTime.Now - result.ChallengeStarted).TotalHours == 0 ? 1 : (int)(DateTime.Now - result.ChallengeStarted).TotalHours;
 
             result.ChallengeCompleted = DateTime.Now;
             result.Days = days;
@@ -516,15 +522,15 @@ namespace GradBackend.Business
         {
             //Get the number of days, and give one day if it is less than a day
             var days = (DateTime.Now - result.ChallengeStarted).Days == 0 ? 1 : (DateTime.Now - result.ChallengeStarted).Days;
-            var time = (DateTime.Now - result.ChallengeStarted).Minutes;
-            var sec = (DateTime.Now - result.ChallengeStarted).Seconds;
+            var time = (int)(DateTime.Now - result.ChallengeStarted).TotalMinutes;
+            var sec = (int)(DateTime.Now - result.ChallengeStarted).TotalSeconds;
             
             var answers = result.Answers.Split(',');
 
             var badgeIndex = 0;
             
             //Give us the player answer, he should have finished it within 200 points
-            var tempPts = 200 - sec == 0 ? 0 : 200 - sec;
+            var tempPts = 200 - sec <= 0 ? 0 : 200 - sec;
             if (answers.Length <= 8 && answers.Length > 0)
                 result.Points = answers.Length * 15 + tempPts;
             else
@@ -554,7 +560,7 @@ namespace GradBackend.Business
         {
             //Get the number of days, and give one day if it is less than a day
             var days = (DateTime.Now - result.ChallengeStarted).Days == 0 ? 1 : (DateTime.Now - result.ChallengeStarted).Days;
-            var time = (DateTime.Now - result.ChallengeStarted).Minutes;
+            var time = (int)(DateTime.Now - result.ChallengeStarted).TotalMinutes;
             
             var answers = result.Answers.Split(',');
 
@@ -562,7 +568,7 @@ namespace GradBackend.Business
             
             //Give us the player answer, he should have finished it within 200 points
             if(answers.Length <= 5 && answers.Length > 0)
-                result.Points = answers.Length * 40 - (time * 10);
+                result.Points = Math.Max(answers.Length * 40 - (time * 10), 0);
             else
                 result.Points = 0;
 
@@ -590,7 +596,7 @@ namespace GradBackend.Business
         {
             //Get the number of days, and give one day if it is less than a day
             var days = (DateTime.Now - result.ChallengeStarted).Days == 0 ? 1 : (DateTime.Now - result.ChallengeStarted).Days;
-            var time = (DateTime.Now - result.ChallengeStarted).Minutes;
+            var time = (int)(DateTime.Now - result.ChallengeStarted).TotalMinutes;
             var array = result.Answers.Split(',');
 
             var badgeIndex = 0;
@@ -656,7 +662,7 @@ namespace GradBackend.Business
         {
             //Get the number of days, and give one day if it is less than a day
             var days = (DateTime.Now - result.ChallengeStarted).Days==0?1:(DateTime.Now - result.ChallengeStarted).Days;
-            var time = (DateTime.Now - result.ChallengeStarted).Minutes == 0 ? 1 : (DateTime.Now - result.ChallengeStarted).Minutes;
+            var time = (int)(DateTime.Now - result.ChallengeStarted).TotalMinutes == 0 ? 1 : (int)(DateTime.Now - result.ChallengeStarted).TotalMinutes;
             var array = result.Answers.Split(',');
 
             var badgeIndex = 0;
@@ -689,7 +695,7 @@ namespace GradBackend.Business
         {
             //Get the number of days, and give one day if it is less than a day
             var days = (DateTime.Now - result.ChallengeStarted).Days == 0 ? 1 : (DateTime.Now - result.ChallengeStarted).Days;
-            var time = (DateTime.Now - result.ChallengeStarted).Minutes;
+            var time = (int)(DateTime.Now - result.ChallengeStarted).TotalMinutes;
             var badgeIndex = 0;
 
             //Give us the player answer, he should have finished it within 200 points
@@ -720,7 +726,7 @@ namespace GradBackend.Business
         {
             //Get the number of days, and give one day if it is less than a day
             var days = (DateTime.Now - result.ChallengeStarted).Days == 0 ? 1 : (DateTime.Now - result.ChallengeStarted).Days;
-            var time = (DateTime.Now - result.ChallengeStarted).Minutes;
+            var time = (int)(DateTime.Now - result.ChallengeStarted).TotalMinutes;
             var badgeIndex = 0;
 
             //Give us the player answer, he should have finished it within 200 points

@@ -77,13 +77,20 @@ namespace GradBackend.Tests
         [InlineData("research", 3 * 1440 + 60, "x", 250, 0, "3")]
         [InlineData("time", 30.5, "12,40", 71, 0, "10,0")]
         [InlineData("binary", 3.5 * 60, "x", 100, 0, "3")]
-        [InlineData("patternpuzzle", 2 + 10 / 60.0, "1,2,3,4,5,6,7,8", 310, 3, "1")]
+        [InlineData("binary", 25.5 * 60, "x", 100, 0, "25")]
+        [InlineData("patternpuzzle", 2 + 10 / 60.0, "1,2,3,4,5,6,7,8", 190, 3, "1")]
+        [InlineData("patternpuzzle", 62 + 10 / 60.0, "1,2,3,4,5,6,7,8", 120, 0, "0")]
         [InlineData("patternmath", 4.5, "1,2,3,4,5", 160, 0, "1")]
+        [InlineData("patternmath", 64.5, "1,2,3,4,5", 0, 0, "0")]
         [InlineData("thepath", 20.5, "x", 180, 0, "0")]
+        [InlineData("thepath", 125.5, "x", 75, 0, "0")]
         [InlineData("javascriptninja", 2 * 1440 + 60, "x", 180, 0, "0")]
         [InlineData("quine", 5.5, "short", 195, 0, "1")]
+        [InlineData("quine", 65.5, "short", 135, 0, "1")]
         [InlineData("vile", 12.5, "x", 18, 0, "0")]
+        [InlineData("vile", 62.5, "x", 0, 0, "0")]
         [InlineData("circuit", 3.5, "x", 27, 0, "1")]
+        [InlineData("circuit", 63.5, "x", 0, 0, "0")]
         public void Submit_ScoresEachKindByItsRuleAndGrantsItsBadge(string kind, double minutesAgo, string answers, int points, int lateSeconds, string requirements)
         {
             var db = Backend.Reset();
