@@ -147,7 +147,7 @@ namespace GradBackend.Business
         /// <summary>
         /// Gets a list of badges for a <see cref="Graduate"/>.
         /// </summary>
-        /// <testament>This badges will have a custom flag specifying if a user achieved it or not.</testament>
+        /// <remarks>This badges will have a custom flag specifying if a user achieved it or not.</remarks>
         /// <param name="graduate">The <see cref="Graduate"/> to get the badges from.</param>
         /// <returns>A list of <see cref="BadgeViewModel"/>.</returns>
         public List<BadgeViewModel> GetBadges(Graduate graduate)
