@@ -246,17 +246,17 @@ namespace GradBackend.Business
                 return result;
             }
 
-            var viewModel = new ChallengeResult
+            var newResult = new ChallengeResult
             {
                 GraduateId = graduate.GraduateId,
                 ChallengeId = challengeId,
                 ChallengeStarted = DateTime.Now
             };
 
-            _db.ChallengeResults.Add(viewModel);
+            _db.ChallengeResults.Add(newResult);
             _db.SaveChanges();
 
-            return viewModel;
+            return newResult;
         }
 
         /// <summary>
@@ -287,17 +287,17 @@ namespace GradBackend.Business
                 return null;
             }
 
-            var viewModel = new ChallengeResult
+            var newResult = new ChallengeResult
             {
                 GraduateId = graduate.GraduateId,
                 ChallengeId = challenge.ChallengeId,
                 ChallengeStarted = DateTime.Now
             };
 
-            _db.ChallengeResults.Add(viewModel);
+            _db.ChallengeResults.Add(newResult);
             _db.SaveChanges();
 
-            return viewModel;
+            return newResult;
         }
 
         /// <summary>
