@@ -113,14 +113,14 @@ namespace GradBackend.Business
         /// This method is different from <see cref="GetMaxPointsForChallenge"/> because 
         /// here we have to select one badge per group to sum when it comes to Max. Points a graduate can collect.
         /// </summary>
-        /// <param name="challenge">The challenge the graduate proposed to solve.</param>
+        /// <param name="result">The <see cref="ChallengeResult"/> of the challenge the graduate proposed to solve.</param>
         /// <param name="badges">The badges obtained by the graduate.</param>
         /// <returns>The number of max points for that challenge.</returns>
-        private static int GetGraduateChallengePoints(ChallengeResult challenge, IEnumerable<BadgeViewModel> badges)
+        private static int GetGraduateChallengePoints(ChallengeResult result, IEnumerable<BadgeViewModel> badges)
         {
-            var badgeViewModels = badges.Where(x => x.ChallengeId == challenge.ChallengeId).ToList();
+            var badgeViewModels = badges.Where(x => x.ChallengeId == result.ChallengeId).ToList();
             
-            return challenge.Points + badgeViewModels.Sum(challengeBadge => challengeBadge.Points);
+            return result.Points + badgeViewModels.Sum(challengeBadge => challengeBadge.Points);
         }
 
         /// <summary>
