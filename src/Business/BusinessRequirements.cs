@@ -629,7 +629,6 @@ namespace GradBackend.Business
         {
             //Get the number of days, and give one day if it is less than a day
             var days = (DateTime.Now - result.ChallengeStarted).Days == 0 ? 1 : (DateTime.Now - result.ChallengeStarted).Days;
-            var time = (DateTime.Now - result.ChallengeStarted).Minutes == 0 ? 1 : (DateTime.Now - result.ChallengeStarted).Minutes;
             var array = result.Answers.Split(',');
 
             var badgeIndex = 0;
