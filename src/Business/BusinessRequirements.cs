@@ -752,10 +752,10 @@ namespace GradBackend.Business
         /// </summary>
         /// <param name="result">The <see cref="ChallengeResult"/></param>
         /// <param name="badgeReq">The required value for the challenge. If it equals zero, give the first one.</param>
-        /// <returns>True if the user received the badge. False if he already has it.</returns>
+        /// <returns>False if the user received the badge. True if he already has it or there is no such badge.</returns>
         public bool GiveBadge(ChallengeResult result, int badgeReq)
         {
-            var equal = true;
+            var alreadyObtained = true;
 
             var badge =
                 _db.ChallengeBadges.FirstOrDefault(
@@ -778,10 +778,10 @@ namespace GradBackend.Business
                     ChallengeBadgeId = badge.ChallengeBadgeId
                 });
 
-                equal = false;
+                alreadyObtained = false;
             }
 
-            return equal;
+            return alreadyObtained;
         }
 
         /// <summary>
